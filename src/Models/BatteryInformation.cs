@@ -20,7 +20,7 @@ namespace PriorityCharge.Models
         {
             // Codes 0 to 4 map to the enum; any other code yields null, which the window treats as
             // no battery error.
-            switch (PriorityCharge.Helpers.NativeMethods.GetBatteryState())
+            switch (Helpers.NativeMethods.GetBatteryState())
             {
                 case 0: return BatteryState.Normal;
                 case 1: return BatteryState.StopOne;

@@ -33,7 +33,7 @@ namespace PriorityCharge.Models
         /// <summary>
         /// Returns null when the native query fails; otherwise any nonzero field counts as true.
         /// </summary>
-        public (bool Enable, bool State)? GetModeInfo()
+        public (bool priorityEnable, bool priorityActive)? GetModeInfo()
         {
             if (!NativeMethods.GetPriorityChargeModeInfo(out var modeInfo))
             {

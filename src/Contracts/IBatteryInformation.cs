@@ -1,0 +1,8 @@
+namespace PriorityCharge.Contracts
+{
+    public interface IBatteryInformation
+    {
+        int GetBatteryLevel();
+        BatteryState? GetBatteryState();
+    }
+}

@@ -1,0 +1,7 @@
+namespace PriorityCharge.Contracts
+{
+    public interface IThemeListener
+    {
+        ThemeKind GetValue();
+    }
+}

@@ -1,0 +1,9 @@
+namespace PriorityCharge.Contracts
+{
+    public enum ThemeKind
+    {
+        Light,
+        Dark,
+        HighContrast
+    }
+}
