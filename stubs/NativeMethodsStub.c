@@ -56,8 +56,8 @@ struct mode_info
 
 static int module;
 
-intptr_t GetModuleHandleA(intptr_t name) { (void)name; return (intptr_t)&module; }
-unsigned short RegisterClassExA(void *wc) { (void)wc; return 1; }
+intptr_t GetModuleHandleA(intptr_t name) { return (intptr_t)&module; }
+unsigned short RegisterClassExA(void *wc) { return 1; }
 
 intptr_t CreateWindowExA(uint32_t ex_style, intptr_t class_name, intptr_t title, uint32_t style,
                          int x, int y, int width, int height,

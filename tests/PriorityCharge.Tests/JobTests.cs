@@ -203,7 +203,7 @@ namespace PriorityCharge.Tests
         public void BatteryInformation_ReadsThePercentAndTheStateOrTellsUnknown()
         {
             var battery = new BatteryInformation();
-            _ = new TestApp();
+            _ = new TestApp(); // resets the stand-in's state
 
             Stub.State->BatteryPercent = 57;
             Assert.Equal(57, battery.GetBatteryLevel());
