@@ -1,4 +1,3 @@
-using PriorityCharge.Contracts;
 using PriorityCharge.Models;
 using PriorityCharge.Services;
 using System;
@@ -50,50 +49,5 @@ namespace PriorityCharge.Tests
         {
             return window.WndProc(1, msg, wParam, lParam);
         }
-    }
-
-    /// <summary>
-    /// The popup window, which needs WPF.
-    /// </summary>
-    internal sealed class FakeSettingWindow : IPriorityChargeSettingWindow
-    {
-        public bool Visible;
-        public int Shows;
-        public int Toggles;
-        public bool Disposed;
-
-        public void ShowWindow()
-        {
-            Shows++;
-            Visible = true;
-        }
-
-        public void Toggle() => Toggles++;
-        public bool GetWindowIsVisible() => Visible;
-        public void Dispose() => Disposed = true;
-    }
-
-    /// <summary>
-    /// The settings without the registry: the toast setting is kept here, the hotkey setting is the
-    /// value that the driver stand-in keeps, and it is set through the real Setting's native call.
-    /// </summary>
-    internal sealed unsafe class FakeSetting : ISetting
-    {
-        public bool ToastSetting { get; set; } = true;
-        public bool HotkeyEnableSetting => Stub.State->HotkeySetting != 0;
-        public void UpdateDefaultToastSetting() { }
-        public bool SetHotkeyEnableSetting(bool setEnable) => new Setting().SetHotkeyEnableSetting(setEnable);
-    }
-
-    /// <summary>
-    /// Windows toasts: counts what is shown and keeps the activation handler for a test to click.
-    /// </summary>
-    internal sealed class FakeToastPresenter : IToastPresenter
-    {
-        public int Shows;
-        public Action? OnActivate;
-
-        public void Show(string title, string message) => Shows++;
-        public void RegisterOnActivate(Action onActivate) => OnActivate = onActivate;
     }
 }
