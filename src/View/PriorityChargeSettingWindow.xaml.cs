@@ -63,8 +63,8 @@ namespace PriorityCharge.View
 
         private async void Window_Closing(object sender, CancelEventArgs e)
         {
-            // Closing is always cancelled so the window is reused; hiding also commits the chosen
-            // mode.
+            // Closing is cancelled so the window is reused (Dispose unhooks this handler to really
+            // close it); hiding also commits the chosen mode.
             e.Cancel = true;
             await PrepareForWindowHide();
         }
@@ -131,6 +131,7 @@ namespace PriorityCharge.View
         public void Dispose()
         {
             _dispatcherTimer.Stop();
+            Closing -= Window_Closing;
             base.Close();
         }
 
