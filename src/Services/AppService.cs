@@ -10,11 +10,11 @@ namespace PriorityCharge.Services
     /// </summary>
     internal class AppService : IAppService
     {
-        private static readonly nint ExitSuccess = (nint)1;
-        private static readonly nint SetRequestFailed = (nint)0;
-        private static readonly nint SetRequestSuccess = (nint)1;
-        private static readonly nint GetRequestSuccessEnable = (nint)1;
-        private static readonly nint GetRequestSuccessDisable = (nint)2;
+        private static readonly nint ExitSuccess = 1;
+        private static readonly nint SetRequestFailed = 0;
+        private static readonly nint SetRequestSuccess = 1;
+        private static readonly nint GetRequestSuccessEnable = 1;
+        private static readonly nint GetRequestSuccessDisable = 2;
 
         private IPriorityChargeSettingWindow _priorityChargeSettingWindow;
         private IPriorityCharge _priorityCharge;
