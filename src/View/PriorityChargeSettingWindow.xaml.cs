@@ -95,7 +95,7 @@ namespace PriorityCharge.View
                 this.Show();
                 // ResizeMode is switched only after the window has settled, and set back to
                 // NoResize before hiding.
-                await Task.Delay(500);
+                await Task.Delay(VisibleChangeWait);
                 this.ResizeMode = ResizeMode.CanResize;
                 HideTimerRestart();
             });
@@ -147,7 +147,7 @@ namespace PriorityCharge.View
             _dispatcherTimer.Stop();
             RestoreWindowState();
             this.ResizeMode = ResizeMode.NoResize;
-            await Task.Delay(500);
+            await Task.Delay(VisibleChangeWait);
             base.Hide();
             bool? modeOn = PriorityChargeMode.IsChecked;
             // During a battery error the checked state is not sent, since the buttons were not
