@@ -6,8 +6,8 @@ namespace PriorityCharge.Models
 {
     internal class ThemeListener : IThemeListener
     {
-        private static readonly string KeyName = @$"HKEY_CURRENT_USER\SOFTWARE\Microsoft\Windows\CurrentVersion\Themes\Personalize";
-        private static readonly string ValueName = @$"AppsUseLightTheme";
+        private static readonly string KeyName = @"HKEY_CURRENT_USER\SOFTWARE\Microsoft\Windows\CurrentVersion\Themes\Personalize";
+        private static readonly string ValueName = "AppsUseLightTheme";
 
         /// <summary>
         /// High contrast overrides the registry; a missing value or one other than 0 or 1 falls
