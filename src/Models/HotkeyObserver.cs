@@ -15,7 +15,7 @@ namespace PriorityCharge.Models
     {
         private static readonly string ClassName = "Lorvolin.BatteryChargingPriorityMode(HotkeyObserver).ClassName";
         private static readonly string WindowTitle = "BatteryChargingPriorityMode HotkeyObserver";
-        private const uint WM_BATTERY_MODE_BTN_PUSHED = 0x0219;
+        private const uint WM_DEVICECHANGE = 0x0219;
 
         private Action? _onSystemInterfaceDeviceDriverErrorAction;
 
@@ -34,13 +34,13 @@ namespace PriorityCharge.Models
         {
             // Only one handler per message is allowed; a second Subscribe without Unsubscribe
             // throws because the dictionary Add rejects duplicate keys.
-            AddFuncForWindowMessage(WM_BATTERY_MODE_BTN_PUSHED,
+            AddFuncForWindowMessage(WM_DEVICECHANGE,
                 (nuint wParam, nint lParam) =>
                 {
                     // Returning null lets the message fall through to the default handling below
                     // instead of being treated as consumed.
                     return 
-                        NativeMethods.IsFnF9Pushed(WM_BATTERY_MODE_BTN_PUSHED, wParam, lParam) ?
+                        NativeMethods.IsFnF9Pushed(WM_DEVICECHANGE, wParam, lParam) ?
                             onFnF9PushedFunc() :
                             null;
                 });
@@ -48,7 +48,7 @@ namespace PriorityCharge.Models
 
         public bool Unsubscribe()
         {
-            return RemoveFuncForWindowMessage(WM_BATTERY_MODE_BTN_PUSHED);
+            return RemoveFuncForWindowMessage(WM_DEVICECHANGE);
         }
 
         public void SubscribeOnSystemInterfaceDeviceDriverError(Action onSystemInterfaceDeviceDriverErrorAction)

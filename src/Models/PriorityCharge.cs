@@ -14,7 +14,7 @@ namespace PriorityCharge.Models
     {
         private static readonly string ClassName = "Lorvolin.BatteryChargingPriorityMode(PriorityCharge).ClassName";
         private static readonly string WindowTitle = "BatteryChargingPriorityMode PriorityCharge";
-        private const uint WM_BATTERY_MODE_BTN_PUSHED = 0x0219;
+        private const uint WM_DEVICECHANGE = 0x0219;
 
         private Action? _onSystemInterfaceDeviceDriverErrorAction;
 
@@ -56,11 +56,11 @@ namespace PriorityCharge.Models
         /// </summary>
         public void Subscribe(Func<bool, nint> onPriorityChargeModeStartedFunc)
         {
-            AddFuncForWindowMessage(WM_BATTERY_MODE_BTN_PUSHED,
+            AddFuncForWindowMessage(WM_DEVICECHANGE,
                 (nuint wParam, nint lParam) =>
                 {
                     nint? result = null;
-                    if (NativeMethods.IsPriorityChargeModeStarted(WM_BATTERY_MODE_BTN_PUSHED, wParam, lParam))
+                    if (NativeMethods.IsPriorityChargeModeStarted(WM_DEVICECHANGE, wParam, lParam))
                     {
                         // A null callback yields null, so the message then gets default
                         // processing.
@@ -72,7 +72,7 @@ namespace PriorityCharge.Models
 
         public bool Unsubscribe()
         {
-            return RemoveFuncForWindowMessage(WM_BATTERY_MODE_BTN_PUSHED);
+            return RemoveFuncForWindowMessage(WM_DEVICECHANGE);
         }
 
         public void SubscribeOnSystemInterfaceDeviceDriverError(Action onSystemInterfaceDeviceDriverErrorAction)
